@@ -1,0 +1,48 @@
+using UnityEngine;
+
+/// <summary>
+/// Makes the police catch the player when close
+/// </summary>
+public class PoliceController : MonoBehaviour {
+	
+	private Transform tran;
+	
+	private float mag;
+	
+	private Animator animator;
+	
+	Vector3 gravity;
+	
+	// Use this for initialization
+	void Start()
+	{
+		tran = transform;
+		animator = GetComponent<Animator>();
+	}
+	
+	void Update()
+	{
+		//get player
+		Vector3 vfd = (LevelManager.Instance.Player.transform.position - tran.position);
+		
+		//get its magnitude
+		float vfdmag = vfd.magnitude;
+
+		//set catch animation to the police before catching
+		if(vfdmag <0.7f)
+		{
+			animator.SetBool("Catch",true);
+			GetComponent<PoliceFollow>().Distance =-0.1f;
+			GetComponent<PoliceFollow>().Side =-0.2f;
+			if(vfdmag<0.5f)
+			{
+				GetComponent<PoliceFollow>().enabled=false;
+				transform.rotation=Quaternion.EulerAngles (0, 160f,0);
+			}
+
+		}
+		
+		mag = tran.position.magnitude;
+		
+	}
+}

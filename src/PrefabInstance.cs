@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class PrefabInstance : MonoBehaviour
+{
+    #region Attributes
+
+    public GameObject prefab;
+
+    #endregion // Attributes
+}
