@@ -111,6 +111,7 @@ public class LevelManager : MonoBehaviour
 
 		
 		Player=(GameObject)Instantiate(PlayerPrefab,playerSpawnPos.position,PlayerPrefab.transform.rotation);
+		Instantiate(FirstPlatformPrefab);
 
 
 		CoinCollectedInLevel=0;

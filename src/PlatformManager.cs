@@ -66,8 +66,7 @@ public class PlatformManager : MonoBehaviour {
 	/// </summary>
 	public void PlayerExit()
 	{
-		
-		
+		DeactivatePlatform();
 	}
 	/// <summary>
 	/// deactivate the platform

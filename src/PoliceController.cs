@@ -32,11 +32,11 @@ public class PoliceController : MonoBehaviour {
 		if(vfdmag <0.7f)
 		{
 			animator.SetBool("Catch",true);
-			GetComponent<PoliceFollow>().Distance =-0.1f;
-			GetComponent<PoliceFollow>().Side =-0.2f;
+			GetComponent<PlayerFallow>().Distance =-0.1f;
+			GetComponent<PlayerFallow>().Side =-0.2f;
 			if(vfdmag<0.5f)
 			{
-				GetComponent<PoliceFollow>().enabled=false;
+				GetComponent<PlayerFallow>().enabled=false;
 				transform.rotation=Quaternion.EulerAngles (0, 160f,0);
 			}
 

@@ -378,6 +378,11 @@ public class SkaterController : MonoBehaviour
             LevelManager.Instance.CoinValuePowerActivated();
             CoinValue();
         }
+        else if (collision.tag == "Coin")
+        {
+            LevelManager.Instance.CoinCollectedInLevel += LevelManager.Instance.CurrentCoinValue;
+            collision.gameObject.SetActive(false);
+        }
 
         if (collision.tag == "Car")
         {
