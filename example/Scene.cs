@@ -6,7 +6,8 @@ using UnityEngine;
 public static class Scene
 {
 	public const float Length = 10;   // of a platform
-	static Transform prefabs;
+	static Transform prefabs;   // the inactive holder
+	static GameObject coin;
 
 	static Vector3 V(float x, float y, float z = 0) => new Vector3(x, y, z);
 
@@ -50,8 +51,6 @@ public static class Scene
 		pm.ObsLevel_3 = obs.Skip(4).ToList();
 		return p;
 	}
-
-	static GameObject coin;
 
 	public static void Build()
 	{
