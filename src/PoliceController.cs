@@ -23,18 +23,18 @@ public class PoliceController : MonoBehaviour {
 	void Update()
 	{
 		//get player
-		Vector3 vfd = (LevelManager.Instance.Player.transform.position - tran.position);
+		Vector3 toPlayer = LevelManager.Instance.Player.transform.position - tran.position;
 		
 		//get its magnitude
-		float vfdmag = vfd.magnitude;
+		float distance = toPlayer.magnitude;
 
 		//set catch animation to the police before catching
-		if(vfdmag <0.7f)
+		if(distance <0.7f)
 		{
 			animator.SetBool("Catch",true);
 			GetComponent<PlayerFallow>().Distance =-0.1f;
 			GetComponent<PlayerFallow>().Side =-0.2f;
-			if(vfdmag<0.5f)
+			if(distance<0.5f)
 			{
 				GetComponent<PlayerFallow>().enabled=false;
 				transform.rotation=Quaternion.EulerAngles (0, 160f,0);
