@@ -27,9 +27,9 @@ public class PlatformManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// plaers the entered.
-	/// if player enter platform then call new platform funaction
-	/// call bazuka and Ball funantion if platform if level 3
+	/// player entered.
+	/// if player enter platform then call new platform function
+	/// call bazuka and ball functions if platform is level 3
 	/// </summary>
 	public void PlayerEntered()
 	{
@@ -39,22 +39,22 @@ public class PlatformManager : MonoBehaviour {
 		{
             if(ObsLevel_3.Count>0)
             {
-			    BazukaLancher[] Blance = ObsLevel_3[previousObs].GetComponentsInChildren<BazukaLancher>();
+			    BazukaLancher[] launchers = ObsLevel_3[previousObs].GetComponentsInChildren<BazukaLancher>();
 
-			    if(Blance.Length>0)
+			    if(launchers.Length>0)
 			    {
-				    foreach(BazukaLancher bzLan in Blance)
+				    foreach(BazukaLancher launcher in launchers)
 				    {
-					    bzLan.ActivateBazuka();
+					    launcher.ActivateBazuka();
 				    }
 			    }
 			    CreateRollingBall[] balls=ObsLevel_3[previousObs].GetComponentsInChildren<CreateRollingBall>();
 			
 			    if(balls.Length>0)
 			    {
-				    foreach(CreateRollingBall Cbal in balls)
+				    foreach(CreateRollingBall ball in balls)
 				    {
-					    Cbal.ActivateBall();
+					    ball.ActivateBall();
 				    }
 			    }
             }
@@ -136,25 +136,25 @@ public class PlatformManager : MonoBehaviour {
 		}
 	}
 
-	void GenerateObs(List<GameObject> go)
+	void GenerateObs(List<GameObject> obstacles)
 	{
 
-		if(go !=null && go.Count!=0)
+		if(obstacles !=null && obstacles.Count!=0)
 		{
 			//if there is no choice , just one child activate it
-			if(go.Count==1)
+			if(obstacles.Count==1)
 			{
 
-				go[0].SetActive(true);
+				obstacles[0].SetActive(true);
 				
 				//also spawn coins on it
-				SpawnCoin[] _scs = go[0].GetComponentsInChildren<SpawnCoin>();
+				SpawnCoin[] spawners = obstacles[0].GetComponentsInChildren<SpawnCoin>();
 				
-				if(_scs!=null && _scs.Length>0)
+				if(spawners!=null && spawners.Length>0)
 				{
-					for(int j =0; j<_scs.Length;j++)
+					for(int j =0; j<spawners.Length;j++)
 					{
-						_scs[j].CreateCoins();
+						spawners[j].CreateCoins();
 					}
 				}
 				
@@ -163,34 +163,34 @@ public class PlatformManager : MonoBehaviour {
 			{
 				//random number according to generated obs list according to level
 
-				int random =Random.Range(0,go.Count);
+				int random =Random.Range(0,obstacles.Count);
 				while(random == previousObs){
 					
-					random = Random.Range(0,go.Count);
+					random = Random.Range(0,obstacles.Count);
 					
 				}
 				previousObs=random;
 				
-				for(int i =0; i<go.Count ; i++)
+				for(int i =0; i<obstacles.Count ; i++)
 				{
 					if(i==random)
 					{
 						//enable the selected obstacle
-						go[i].SetActive(true);
+						obstacles[i].SetActive(true);
 						//take count of spawncoin object get all the SpawnCoin obj
-						SpawnCoin[] _scs = go[i].GetComponentsInChildren<SpawnCoin>();
+						SpawnCoin[] spawners = obstacles[i].GetComponentsInChildren<SpawnCoin>();
 						
-						if(_scs!=null && _scs.Length>0)
+						if(spawners!=null && spawners.Length>0)
 						{
-							for(int j =0; j<_scs.Length;j++)
+							for(int j =0; j<spawners.Length;j++)
 							{
-								_scs[j].CreateCoins();
+								spawners[j].CreateCoins();
 							}
 						}
 					}
 					else
 					{
-						go[i].SetActive(false);
+						obstacles[i].SetActive(false);
 					}
 					
 				}
