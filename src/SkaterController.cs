@@ -26,7 +26,7 @@ public class SkaterController : MonoBehaviour
     private float JumpTimer;
 
     private RaycastHit hit;
-    private string ColiderTag;
+    private string ColliderTag;
 
     private int NoOfRay = 5;
 
@@ -144,7 +144,7 @@ public class SkaterController : MonoBehaviour
                 
             }
                 
-            CheakDeath();
+            CheckDeath();
 
             if (Jump)
             {
@@ -240,7 +240,7 @@ public class SkaterController : MonoBehaviour
         return false;
     }
 
-    private void CheakDeath()
+    private void CheckDeath()
     {
 
         if (IsHit())
@@ -261,11 +261,11 @@ public class SkaterController : MonoBehaviour
 
     public void PlayerDead()
     {
-        GameObject looppSound = GameObject.FindGameObjectWithTag("LoopSound");
-        looppSound.GetComponent<AudioSource>().Stop();
+        GameObject loopSound = GameObject.FindGameObjectWithTag("LoopSound");
+        loopSound.GetComponent<AudioSource>().Stop();
         GameObject policeSound = GameObject.FindGameObjectWithTag("PoliceSound");
         policeSound.GetComponent<AudioSource>().Play();
-        Invoke("PlayDesdSound", 1);
+        Invoke("PlayDeadSound", 1);
         IsDead = true;
         Debug.Log("/////////////////    Player Dead ///////////////////");
         animator.SetInteger("Dead", 1);
@@ -275,7 +275,7 @@ public class SkaterController : MonoBehaviour
         Instantiate(death, transform.position, death.transform.rotation);
     }
 
-    void PlayDesdSound()
+    void PlayDeadSound()
     {
         GameObject deadSound = GameObject.FindGameObjectWithTag("DeadSound");
         deadSound.GetComponent<AudioSource>().Play();
@@ -303,21 +303,21 @@ public class SkaterController : MonoBehaviour
         Debug.DrawRay(pos, -Vector3.up * 0.03f, Color.red);
         if (Physics.Raycast(pos, -Vector3.up, out hit, 0.03f))
         {
-            ColiderTag = hit.collider.tag;
-            if (ColiderTag == "Building")
+            ColliderTag = hit.collider.tag;
+            if (ColliderTag == "Building")
             {
                 animator.SetInteger("Run", 11);
             }
-            else if(ColiderTag == "CurveUp" || ColiderTag == "SlideUp")
+            else if(ColliderTag == "CurveUp" || ColliderTag == "SlideUp")
             {
                 animator.SetInteger("Run", 13);
             }
-            else if (ColiderTag == "CurveDown" || ColiderTag == "SlideDown")
+            else if (ColliderTag == "CurveDown" || ColliderTag == "SlideDown")
             {
                 animator.SetInteger("Run", 12);
             }
 
-            if(ColiderTag == "Jump")
+            if(ColliderTag == "Jump")
             {
                 gravity = Vector3.zero;
                 gravity.y += JumpForce * 1.2f;
@@ -325,12 +325,12 @@ public class SkaterController : MonoBehaviour
                 Jump = true;
             }
 
-            if (ColiderTag == "Road" || ColiderTag == "Car")
+            if (ColliderTag == "Road" || ColliderTag == "Car")
             {
                 animator.SetInteger("Run", 21);
             }
 
-            if(ColiderTag == "ChangeV")
+            if(ColliderTag == "ChangeV")
             {
             }
 
@@ -351,11 +351,11 @@ public class SkaterController : MonoBehaviour
         {
             if (lootItem.tag == "Coin")
             {
-                Vector3 distanceToLootItem = lootItem.transform.position;
-                float distance = Vector3.Distance(point, distanceToLootItem);
+                Vector3 lootItemPosition = lootItem.transform.position;
+                float distance = Vector3.Distance(point, lootItemPosition);
                 if (distance < GameManager.Instance.MagnetRange)
                 {
-                    lootItem.transform.position = Vector3.MoveTowards(distanceToLootItem, point, Time.deltaTime * 1 * (GameManager.Instance.MagnetRange / distance));
+                    lootItem.transform.position = Vector3.MoveTowards(lootItemPosition, point, Time.deltaTime * 1 * (GameManager.Instance.MagnetRange / distance));
                 }
             }
         }
