@@ -65,7 +65,7 @@ public class LevelManager : MonoBehaviour
 	private GameObject FirstRoadP;
 
 	//The progress bar of corresponding powers
-	private GameObject MagmetPBar;
+	private GameObject MagnetPBar;
 	private GameObject CoinPBar;
 	private GameObject JetPBar;
 
@@ -164,7 +164,7 @@ public class LevelManager : MonoBehaviour
 		FirstRoofP.SetActive(false);
 		ProgressBar = new GameObject[5];
 
-		for (int i =0; i < 5; i ++) {
+		for (int i =0; i < ProgressBar.Length; i ++) {
 			ProgressBar [i] = Instantiate (ProgressBarPrefab);
 			ProgressBar[i].SetActive(false);
 
@@ -279,14 +279,14 @@ public class LevelManager : MonoBehaviour
 
 		Debug.Log ("///////////     Platform Loading Done"+count);
 	}
-	void SetPlatform(Vector3 pos, int prev,int startrange, int endrange)
+	void SetPlatform(Vector3 pos, int index,int startrange, int endrange)
 	{
 
 		
 		for(int i=startrange ; i<endrange ; i ++)
 		{
 			
-			if(prev==i)
+			if(index==i)
 			{
 				Platforms[i].SetActive(true);
 				
@@ -307,12 +307,12 @@ public class LevelManager : MonoBehaviour
 	}
 	
 	// Check that particular platform is not one of the two previous platforms
-	bool IsPlatformPresent(int prs)
+	bool IsPlatformPresent(int index)
 	{
 		for(int i=0 ; i<PreviousPlatform.Length ; i++)
 		{
 			
-			if(prs==PreviousPlatform[i])
+			if(index==PreviousPlatform[i])
 			{
 				return true;
 			}
@@ -322,11 +322,11 @@ public class LevelManager : MonoBehaviour
 	}
 	
 	
-	void SetPrevious(int pre)
+	void SetPrevious(int index)
 	{
 		
 		PreviousPlatform[1]=PreviousPlatform[0];
-		PreviousPlatform[0]=pre;
+		PreviousPlatform[0]=index;
 		
 	}
 
@@ -341,14 +341,14 @@ public class LevelManager : MonoBehaviour
 
 			Debug.Log("MagnetActivated ");
 			IsMagnetPower=true;
-			MagmetPBar=PBar();
+			MagnetPBar=PBar();
 			
-			MagmetPBar.GetComponent<PowerBar>().Reset(PowerBar.Power.Magnet,GameManager.GetInstance().MagnetPowerDuration,MagnetPowerIcon);
+			MagnetPBar.GetComponent<PowerBar>().Reset(PowerBar.Power.Magnet,GameManager.GetInstance().MagnetPowerDuration,MagnetPowerIcon);
 		}
 		else
 		{
 			
-			MagmetPBar.GetComponent<PowerBar>().Reset(PowerBar.Power.Magnet,GameManager.GetInstance().MagnetPowerDuration,MagnetPowerIcon);
+			MagnetPBar.GetComponent<PowerBar>().Reset(PowerBar.Power.Magnet,GameManager.GetInstance().MagnetPowerDuration,MagnetPowerIcon);
 		}
 		
 		

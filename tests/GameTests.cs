@@ -204,7 +204,7 @@ public class GameTests
 		Game.Put(11.2f);
 		Game.Run(0.1f);
 		Assert.True(lm.IsMagnetPower);
-		var bar = Game.Field<GameObject>(lm, "MagmetPBar").GetComponent<PowerBar>();
+		var bar = Game.Field<GameObject>(lm, "MagnetPBar").GetComponent<PowerBar>();
 		Assert.Same(lm.MagnetPowerIcon, bar.Icon);
 		float distance = Vector3.Distance(coin.position, Game.Player.transform.position);
 		Game.Run(0.02f);
@@ -215,7 +215,7 @@ public class GameTests
 		// picked again, the same bar starts afresh
 		lm.MagnetPowerActivated();
 		Game.Run(0.02f);
-		Assert.Same(bar.gameObject, Game.Field<GameObject>(lm, "MagmetPBar"));
+		Assert.Same(bar.gameObject, Game.Field<GameObject>(lm, "MagnetPBar"));
 		Assert.True(bar.Bar.localScale.x > 0.9f);
 		Game.Run(0.9f);
 		Assert.True(lm.IsMagnetPower);
